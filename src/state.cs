@@ -1,7 +1,7 @@
 namespace Boogeyman
 {
     /// <summary>
-    /// SDG is named as it stands; the members have implicit values running from zero upward.
+    /// MIROVIA is the studio catalogue; the members have implicit values running from zero upward.
     /// </summary>
     enum state
     {
@@ -9,7 +9,7 @@ namespace Boogeyman
         Title,
         Play,
         Help,
-        SDG,
+        MIROVIA,
         Splash,
         Highscores
     }

@@ -1411,6 +1411,18 @@ namespace Boogeyman
             spriteBatch.Draw(image_control_back, new Vector2(128, 648 - (image_control_back.Height / 2)), null, Color.White, 0, new Vector2(0, image_control_back.Height / 2), 1.0f, SpriteEffects.None, 0);
             spriteBatch.DrawString(Font, "BACK", new Vector2(128 + image_control_back.Width + 5, 648 - (image_control_back.Height / 2) + 2), Text_Color, 0, new Vector2(0, Font.MeasureString("0").Y / 2), 0.75f, SpriteEffects.None, 0);
         }
+        /// <summary>
+        /// Fills the text of each row: the score zero-padded to five digits, as
+        /// Update_Score_Display does, and the name drawn at 0.75 like the other columns.
+        /// </summary>
+        void Highscores_Init()
+        {
+            for (int a = 0; a < Highscore.Score.Length; a++)
+            {
+                Highscore.Display[a] = Highscore.Score[a].Score.ToString("00000");
+                Highscore.Scale[a] = 0.75f;
+            }
+        }
         void Highscores_Nav()
         {
             Control = GamePad.GetState((PlayerIndex)Primary_Pad);

@@ -610,6 +610,7 @@ namespace Boogeyman
                     if (Control.Buttons.Back == ButtonState.Released) Back_Pressed = false;
                     if (Control.Buttons.X == ButtonState.Released) X_Pressed = false;
                     if (Control.Buttons.B == ButtonState.Released) B_Pressed = false;
+                    if (Control.Buttons.LeftShoulder == ButtonState.Released) LB_Pressed = false;
                     // Each button acts once per press and re-arms when released; the *_Pressed
                     // flags hold the latch.
                     if (Control.Buttons.B == ButtonState.Pressed)
@@ -661,6 +662,15 @@ namespace Boogeyman
                             else FadeTo(state.Highscores);
                             MySoundBank.PlayCue("click");
                             X_Pressed = true;
+                        }
+                    }
+                    else if (Control.Buttons.LeftShoulder == ButtonState.Pressed)
+                    {
+                        if (LB_Pressed == false)
+                        {
+                            FadeTo(state.Help);
+                            MySoundBank.PlayCue("click");
+                            LB_Pressed = true;
                         }
                     }
                     else if (Control.Buttons.Back == ButtonState.Pressed)
@@ -1910,6 +1920,9 @@ namespace Boogeyman
 
             if (Guide.IsTrialMode == true) spriteBatch.DrawString(Font, "Unlock Full Game", new Vector2(X_Button, y + Y_Increment * 3), Text_Color, 0, new Vector2(0, Font.MeasureString("0").Y / 2), 1.0f, SpriteEffects.None, 0);
             else spriteBatch.DrawString(Font, "Highscores", new Vector2(X_Button, y + Y_Increment * 3), Text_Color, 0, new Vector2(0, Font.MeasureString("0").Y / 2), 1.0f, SpriteEffects.None, 0);
+
+            spriteBatch.Draw(image_control_lb, new Vector2(x, y + Y_Increment * 4), null, Color.White, 0, new Vector2(image_control_lb.Width / 2, image_control_lb.Height / 2), 1.0f, SpriteEffects.None, 0);
+            spriteBatch.DrawString(Font, "How To Play", new Vector2(X_Button, y + Y_Increment * 4), Text_Color, 0, new Vector2(0, Font.MeasureString("0").Y / 2), 1.0f, SpriteEffects.None, 0);
         }
         void Update_Score_Display()
         {

@@ -117,8 +117,7 @@ namespace Boogeyman.Tests
             {
                 foreach (string line in Menu("a")) yield return line;
                 foreach (string line in session.Play(() => session.Get<bool>("Lose"), session.Light, avoidLights: false)) yield return line;
-                foreach (string line in session.Until(() => session.Get<float>("Boogey.Screen") == session.Get<float>("Boogey.Screen_Max"))) yield return line;
-                foreach (string line in new[] { "a", "60" }) yield return line;
+                foreach (string line in session.GameOver().Append("60")) yield return line;
             }
             string output = session.Run(Lines);
             InOrder(output, "sound light", "sound death", "sound boom", "gameover", "\"HIGH SCORES ARE NOT SAVED IN TRIAL MODE\"", "sound click", "\"Play\"");
@@ -169,10 +168,7 @@ namespace Boogeyman.Tests
             IEnumerable<string> Lines()
             {
                 foreach (string line in Menu("a")) yield return line;
-                foreach (string line in session.Play(() => session.Get<bool>("Win"), session.Bed)) yield return line;
-                foreach (string line in session.Play(() => session.Get<bool>("Lose"), () => session.Get<int>("Level") == 1 ? session.Light() : null, avoidLights: false)) yield return line;
-                foreach (string line in session.Until(() => session.Get<float>("Boogey.Screen") == session.Get<float>("Boogey.Screen_Max"))) yield return line;
-                yield return "a";
+                foreach (string line in session.WinThenLose()) yield return line;
                 foreach (string line in session.Until(() => Guide.IsVisible)) yield return line;
                 yield return "Ghost";
                 foreach (string line in session.Until(() => session.State == "Highscores")) yield return line;

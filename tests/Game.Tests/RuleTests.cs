@@ -22,26 +22,17 @@ namespace Boogeyman.Tests
             Assert.All(session.Get<score[]>("Highscore.Score"), row => Assert.Equal(("........", 0, 0), (row.Name, row.Score, row.Level)));
         }
 
-        /// <summary>Plays a game: the first level won, the second lost to its light, then A at the game over.</summary>
-        static IEnumerable<string> Win_Then_Lose(Session session)
-        {
-            foreach (string line in session.Play(() => session.Get<bool>("Win"), session.Bed)) yield return line;
-            foreach (string line in session.Play(() => session.Get<bool>("Lose"), () => session.Get<int>("Level") == 1 ? session.Light() : null, avoidLights: false)) yield return line;
-            foreach (string line in session.Until(() => session.Get<float>("Boogey.Screen") == session.Get<float>("Boogey.Screen_Max"))) yield return line;
-            yield return "a";
-        }
-
         [Fact]
         public void A_name_keeps_fifteen_characters_and_an_empty_one_is_the_gamertag()
         {
             using Session session = new Session();
             IEnumerable<string> Lines()
             {
-                foreach (string line in Menu("a").Concat(Win_Then_Lose(session))) yield return line;
+                foreach (string line in Menu("a").Concat(session.WinThenLose())) yield return line;
                 foreach (string line in session.Until(() => Guide.IsVisible)) yield return line;
                 yield return "Sixteen letters!";
                 foreach (string line in session.Until(() => session.State == "Highscores")) yield return line;
-                foreach (string line in new[] { "b", "a" }.Concat(Win_Then_Lose(session))) yield return line;
+                foreach (string line in new[] { "b", "a" }.Concat(session.WinThenLose())) yield return line;
                 foreach (string line in session.Until(() => Guide.IsVisible)) yield return line;
                 yield return "";
                 foreach (string line in session.Until(() => session.State == "Highscores")) yield return line;
@@ -61,8 +52,7 @@ namespace Boogeyman.Tests
             {
                 foreach (string line in Menu("a")) yield return line;
                 foreach (string line in session.Play(() => session.Get<bool>("Lose"), session.Light, avoidLights: false)) yield return line;
-                foreach (string line in session.Until(() => session.Get<float>("Boogey.Screen") == session.Get<float>("Boogey.Screen_Max"))) yield return line;
-                yield return "a";
+                foreach (string line in session.GameOver()) yield return line;
                 foreach (string line in session.Until(() => session.State == "Title")) yield return line;
             }
             string output = session.Run(Lines, full: true);
@@ -81,13 +71,12 @@ namespace Boogeyman.Tests
                 foreach (string line in Menu("a")) yield return line;
                 foreach (string line in session.Play(() => session.Get<bool>("Win"), session.Bed)) yield return line;
                 foreach (string line in session.Play(() => session.Get<bool>("Lose"), () => session.Get<int>("Level") == 1 ? session.Toy() : null, avoidToys: false)) yield return line;
-                foreach (string line in session.Until(() => session.Get<float>("Boogey.Screen") == session.Get<float>("Boogey.Screen_Max"))) yield return line;
-                yield return "a";
+                foreach (string line in session.GameOver()) yield return line;
                 foreach (string line in session.Until(() => session.State == "Title")) yield return line;
                 // A is let go first: the game over's A still holds its latch.
                 foreach (string line in new[] { "", "a" }) yield return line;
                 foreach (string line in session.Play(() => session.Get<bool>("Lose"), () => null)) yield return line;
-                foreach (string line in session.Until(() => session.Get<float>("Boogey.Screen") == session.Get<float>("Boogey.Screen_Max"))) yield return line;
+                foreach (string line in session.GameOver()) yield return line;
             }
             string output = session.Run(Lines);
             InOrder(output, "\"LEVEL 2\"", "sound squeak", "sound death", "gameover", "\"Play\"", "\"LEVEL 1\"", "sound death", "gameover");

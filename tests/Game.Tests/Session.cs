@@ -84,6 +84,17 @@ namespace Boogeyman.Tests
             while (!done()) yield return "";
         }
 
+        /// <summary>Nothing pressed until the game over takes A, then A.</summary>
+        public IEnumerable<string> GameOver() => Until(() => Get<float>("Boogey.Screen") == Get<float>("Boogey.Screen_Max")).Append("a");
+
+        /// <summary>A game: the first level won, the second lost to its light, then A at the game over.</summary>
+        public IEnumerable<string> WinThenLose()
+        {
+            foreach (string line in Play(() => Get<bool>("Win"), Bed)) yield return line;
+            foreach (string line in Play(() => Get<bool>("Lose"), () => Get<int>("Level") == 1 ? Light() : null, avoidLights: false)) yield return line;
+            foreach (string line in GameOver()) yield return line;
+        }
+
         /// <summary>
         /// A frame a line in play until done: A closes each help popup, and the stick walks the
         /// monster to the target (or keeps it where it is), clear of the lights and toys it
@@ -110,9 +121,10 @@ namespace Boogeyman.Tests
         public Vector2? Toy() => Items(Field(Game, "Teddy")).Select(toy => (Vector2?)Field(toy, "Position")).FirstOrDefault();
 
         /// <summary>
-        /// The stick that keeps the monster clear of what it avoids, by a margin of 60 px, over
-        /// the next 80 frames, the lights going to their targets and then straight at it, and brings it nearest the target
-        /// (or, with none, opposite the light and off the walls, where it cannot be cornered).
+        /// The stick that keeps the monster clear of what it avoids by a margin of 60 px over the
+        /// next 80 frames, the lights going to their targets and then straight at it, and brings
+        /// it nearest the target (or, with none, opposite the light and off the walls, where it
+        /// cannot be cornered).
         /// </summary>
         string Stick(Vector2? target, bool avoidLights, bool avoidToys)
         {
@@ -141,7 +153,8 @@ namespace Boogeyman.Tests
                     at = Moved(Moved(at, stick(at)), stick(at));
                     for (int a = 0; a < lights.Count; a++)
                     {
-                        // A light heads for its target; where it turns next is unknown, so it is then taken to come for the monster.
+                        // A light heads for its target; where it turns next is unknown, so from
+                        // there it is taken to come for the monster.
                         Vector2 to = Vector2.Distance(chasing[a], lights[a].Target) > 2 && !reached[a] ? lights[a].Target : at;
                         reached[a] |= to == at;
                         chasing[a] += (to - chasing[a]) * 2 / Math.Max((to - chasing[a]).Length(), 2);

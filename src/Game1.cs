@@ -2245,24 +2245,28 @@ namespace Boogeyman
                     {
                         if (storagedevice.IsConnected == true)
                         {
+                            StorageContainer container = null;
                             try
                             {
-                                StorageContainer container = storagedevice.OpenContainer(File_Name);
+                                container = storagedevice.OpenContainer(File_Name);
                                 string filename = Path.Combine(container.Path, File_Name + ".sav");
-                                // FileMode.Create truncates any existing file, so the XML is
-                                // rewritten in full each time.
-                                filestream = File.Open(filename, FileMode.Create);
+                                // The XML is written in full to a new file, which then takes the
+                                // old file's place, so a failed write leaves the old file.
+                                filestream = File.Open(filename + ".tmp", FileMode.Create);
                                 XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
                                 // Copies the live table into savegamedata before serialising;
                                 // reversing these two lines would write the previous table.
                                 Save_Set();
                                 serializer.Serialize(filestream, savegamedata);
                                 filestream.Close();
+                                File.Move(filename + ".tmp", filename, true);
                                 container.Dispose();
                             }
                             catch
                             {
-
+                                // Closed here too, so a later open of the container still works.
+                                if (filestream != null) filestream.Close();
+                                if (container != null) container.Dispose();
                             }
                         }
                     }
@@ -2318,8 +2322,8 @@ namespace Boogeyman
                             if (Is_Guest == true)
                             {
                                 // A profile that was a guest but is now a local profile is adopted
-                                // as the new session owner.
-                                if (Gamer.SignedInGamers[(PlayerIndex)Primary_Pad].IsGuest == true)
+                                // as the new session owner; a guest, or no one, is asked for one.
+                                if (Gamer.SignedInGamers[(PlayerIndex)Primary_Pad] == null || Gamer.SignedInGamers[(PlayerIndex)Primary_Pad].IsGuest == true)
                                 {
                                     Error_Call((PlayerIndex)Primary_Pad, "Sign In", "GUEST Profiles are NOT supported in this game.  Please Sign In to a LOCAL Profile.  You can create a new LOCAL profile by pressing [Y] at the Sign In screen.", new List<string> { "Ok" }, MessageBoxIcon.Warning);
                                 }

@@ -712,9 +712,7 @@ namespace Boogeyman
                 if (Press_Start == false && Signed_In == true && DataLoaded == true && SaveGameRequested == 0)
                 {
                     Vector2 Pos = new Vector2(475, 370) + ((Title_Position - new Vector2(640, 360)) * 1.5f);
-                    {
-                        Draw_Main_Menu_Short(Pos.X, Pos.Y);
-                    }
+                    Draw_Main_Menu_Short(Pos.X, Pos.Y);
                 }
                 for (int a = -5; a < 15; a++)
                 {

@@ -754,7 +754,7 @@ namespace Boogeyman
             // Duration_Max must therefore be a multiple of both Speed_Dpad and Speed_LS.
             if (MIROVIA.Move_Duration > 0)
             {
-                MIROVIA.Move_Duration -= (int)Math.Abs(MIROVIA.Move_Speed);
+                MIROVIA.Move_Duration -= Math.Abs(MIROVIA.Move_Speed);
                 MIROVIA.Move_Amount += MIROVIA.Move_Speed;
                 if (MIROVIA.Move_Duration == 0)
                 {
@@ -884,15 +884,15 @@ namespace Boogeyman
                         // one slot. Scale shrinks by 0.0001 per px from centre; for example, 500
                         // px away gives 0.2. The cover entering the centre grows toward 0.3 as the
                         // slide ends.
-                        spriteBatch.Draw(image_covers[a], new Vector2(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, Pos_Y), null, Color.White, 0, new Vector2(image_covers[a].Width / 2, image_covers[a].Height / 2), MathHelper.Lerp((0.25f - 0.0001f * Math.Abs(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640)), 0.3f, (float)MIROVIA.Move_Duration / (float)MIROVIA.Duration_Max), SpriteEffects.None, 0);
+                        spriteBatch.Draw(image_covers[a], new Vector2(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, Pos_Y), null, Color.White, 0, new Vector2(image_covers[a].Width / 2, image_covers[a].Height / 2), MathHelper.Lerp((0.25f - 0.0001f * Math.Abs(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640)), 0.3f, (float)MIROVIA.Move_Duration / MIROVIA.Duration_Max), SpriteEffects.None, 0);
                     }
                     else if (MIROVIA.Move_Amount < 0 && a == MIROVIA.Image + 1)
                     {
-                        spriteBatch.Draw(image_covers[a], new Vector2(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, Pos_Y), null, Color.White, 0, new Vector2(image_covers[a].Width / 2, image_covers[a].Height / 2), MathHelper.Lerp(0.3f, (0.25f - 0.0001f * Math.Abs(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640)), (float)MIROVIA.Move_Duration / (float)MIROVIA.Duration_Max), SpriteEffects.None, 0);
+                        spriteBatch.Draw(image_covers[a], new Vector2(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, Pos_Y), null, Color.White, 0, new Vector2(image_covers[a].Width / 2, image_covers[a].Height / 2), MathHelper.Lerp(0.3f, (0.25f - 0.0001f * Math.Abs(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640)), (float)MIROVIA.Move_Duration / MIROVIA.Duration_Max), SpriteEffects.None, 0);
                     }
                     else if (MIROVIA.Move_Amount > 0 && a == MIROVIA.Image - 1)
                     {
-                        spriteBatch.Draw(image_covers[a], new Vector2(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, Pos_Y), null, Color.White, 0, new Vector2(image_covers[a].Width / 2, image_covers[a].Height / 2), MathHelper.Lerp(0.3f, (0.25f - 0.0001f * Math.Abs(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640)), (float)MIROVIA.Move_Duration / (float)MIROVIA.Duration_Max), SpriteEffects.None, 0);
+                        spriteBatch.Draw(image_covers[a], new Vector2(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, Pos_Y), null, Color.White, 0, new Vector2(image_covers[a].Width / 2, image_covers[a].Height / 2), MathHelper.Lerp(0.3f, (0.25f - 0.0001f * Math.Abs(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640)), (float)MIROVIA.Move_Duration / MIROVIA.Duration_Max), SpriteEffects.None, 0);
                     }
                     else spriteBatch.Draw(image_covers[a], new Vector2(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, Pos_Y), null, Color.White, 0, new Vector2(image_covers[a].Width / 2, image_covers[a].Height / 2), ((0.25f - 0.0001f * Math.Abs(640 + (a * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640))), SpriteEffects.None, 0);
                 }
@@ -912,7 +912,7 @@ namespace Boogeyman
                 // stay adjacent.
                 if (Num < 0) Num = image_covers.Length - 1;
                 if (Num > image_covers.Length - 1) Num = 0;
-                spriteBatch.Draw(image_covers[Num], new Vector2(640 + (Num * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, Pos_Y), null, Color.White, 0, new Vector2(image_covers[Num].Width / 2, image_covers[Num].Height / 2), MathHelper.Lerp(0.3f, (0.25f - 0.0001f * Math.Abs(640 + (Num * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640)), (float)MIROVIA.Move_Duration / (float)MIROVIA.Duration_Max), SpriteEffects.None, 0);
+                spriteBatch.Draw(image_covers[Num], new Vector2(640 + (Num * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount, Pos_Y), null, Color.White, 0, new Vector2(image_covers[Num].Width / 2, image_covers[Num].Height / 2), MathHelper.Lerp(0.3f, (0.25f - 0.0001f * Math.Abs(640 + (Num * MIROVIA.Duration_Max) - (MIROVIA.Image * MIROVIA.Duration_Max) + MIROVIA.Move_Amount - 640)), (float)MIROVIA.Move_Duration / MIROVIA.Duration_Max), SpriteEffects.None, 0);
             }
             for (int a = 0; a < image_covers.Length; a++)
             {
@@ -1283,7 +1283,7 @@ namespace Boogeyman
                     GraphicsDevice.SetRenderTarget(0, renderTarget);
                     spriteBatch.Begin();
                     spriteBatch.Draw(image_box, new Rectangle(0, 0, 1280, 720), Color.White);
-                    for (int a = 0; a < Light.Count; a++) spriteBatch.Draw(image_light, Light[a].Position, null, new Color((byte)0, (byte)0, (byte)0, (byte)128), 0, new Vector2(image_light.Width / 2, image_light.Height / 2), Light[a].Scale, SpriteEffects.None, 0);
+                    for (int a = 0; a < Light.Count; a++) spriteBatch.Draw(image_light, Light[a].Position, null, new Color(0, 0, 0, 128), 0, new Vector2(image_light.Width / 2, image_light.Height / 2), Light[a].Scale, SpriteEffects.None, 0);
                     spriteBatch.End();
                     GraphicsDevice.SetRenderTarget(0, null);
                     image_renderTarget = renderTarget.GetTexture();
@@ -1321,13 +1321,13 @@ namespace Boogeyman
                     }
                     // The darkness fades in as Light_Delay counts down: at Light_Delay_Max it is
                     // invisible, at 0 fully applied.
-                    if (Light_Delay > 0) spriteBatch.Draw(image_renderTarget, Vector2.Zero, new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Lerp(255, 0, Light_Delay / Light_Delay_Max)));
+                    if (Light_Delay > 0) spriteBatch.Draw(image_renderTarget, Vector2.Zero, new Color(0, 0, 0, (byte)MathHelper.Lerp(255, 0, Light_Delay / Light_Delay_Max)));
                     else spriteBatch.Draw(image_renderTarget, Vector2.Zero, Color.Black);
                     if ((Lose == true && Boogey.White < Boogey.White_Max) || Light_Delay == 0)
                     {
-                        if (Boogey.Eye_Fade > 0) spriteBatch.Draw(image_boogy_eyes, Boogey.Position, null, new Color((byte)255, (byte)255, (byte)255, (byte)MathHelper.Lerp(255, 0, Boogey.Eye_Fade / 60)), Boogey.Rotation, new Vector2(image_boogy_eyes.Width / 2, image_boogy_eyes.Height / 2), 1.0f, SpriteEffects.None, 0);
+                        if (Boogey.Eye_Fade > 0) spriteBatch.Draw(image_boogy_eyes, Boogey.Position, null, new Color(255, 255, 255, (byte)MathHelper.Lerp(255, 0, Boogey.Eye_Fade / 60)), Boogey.Rotation, new Vector2(image_boogy_eyes.Width / 2, image_boogy_eyes.Height / 2), 1.0f, SpriteEffects.None, 0);
                         else spriteBatch.Draw(image_boogy_eyes, Boogey.Position + Boogey.Shake, null, Color.White, Boogey.Rotation, new Vector2(image_boogy_eyes.Width / 2, image_boogy_eyes.Height / 2), 1.0f, SpriteEffects.None, 0);
-                        if (Lose == true && Boogey.White < Boogey.White_Max) spriteBatch.Draw(image_boogy_white, Boogey.Position + Boogey.Shake, null, new Color((byte)255, (byte)255, (byte)255, (byte)MathHelper.Lerp(0, 255, (Boogey.White / Boogey.White_Max))), Boogey.Rotation, new Vector2(image_boogy_white.Width / 2, image_boogy_white.Height / 2), 1.0f, SpriteEffects.None, 0);
+                        if (Lose == true && Boogey.White < Boogey.White_Max) spriteBatch.Draw(image_boogy_white, Boogey.Position + Boogey.Shake, null, new Color(255, 255, 255, (byte)MathHelper.Lerp(0, 255, (Boogey.White / Boogey.White_Max))), Boogey.Rotation, new Vector2(image_boogy_white.Width / 2, image_boogy_white.Height / 2), 1.0f, SpriteEffects.None, 0);
                     }
                     if (Boogey.Capture > 0 && Lose == false)
                     {
@@ -1355,12 +1355,12 @@ namespace Boogeyman
                         if (Boogey.Screen == Boogey.Screen_Max)
                         {
                             spriteBatch.Draw(image_box, new Rectangle(0, 0, 1280, 720), new Color(0, 0, 0, (byte)MathHelper.Lerp(0, 255, Boogey.Black / Boogey.Black_Max)));
-                            spriteBatch.Draw(image_gameover, new Vector2(640, 360), null, new Color((byte)255, (byte)255, (byte)255, (byte)MathHelper.Lerp(0, 255, Boogey.Black / Boogey.Black_Max)), 0, new Vector2(image_gameover.Width / 2, image_gameover.Height / 2), 1.0f, SpriteEffects.None, 0);
-                            spriteBatch.Draw(image_control_a, new Vector2(640, 360 + (image_gameover.Height / 2) + 10 + image_control_a.Height / 2), null, new Color((byte)255, (byte)255, (byte)255, (byte)MathHelper.Lerp(0, 255, Boogey.Black / Boogey.Black_Max)), 0, new Vector2(image_control_a.Width / 2, image_control_a.Height / 2), 1.0f, SpriteEffects.None, 0);
+                            spriteBatch.Draw(image_gameover, new Vector2(640, 360), null, new Color(255, 255, 255, (byte)MathHelper.Lerp(0, 255, Boogey.Black / Boogey.Black_Max)), 0, new Vector2(image_gameover.Width / 2, image_gameover.Height / 2), 1.0f, SpriteEffects.None, 0);
+                            spriteBatch.Draw(image_control_a, new Vector2(640, 360 + (image_gameover.Height / 2) + 10 + image_control_a.Height / 2), null, new Color(255, 255, 255, (byte)MathHelper.Lerp(0, 255, Boogey.Black / Boogey.Black_Max)), 0, new Vector2(image_control_a.Width / 2, image_control_a.Height / 2), 1.0f, SpriteEffects.None, 0);
                             if (Guide.IsTrialMode == true)
                             {
-                                spriteBatch.Draw(image_mirovia_bar, new Vector2(640, 648 - (image_mirovia_bar.Height / 2)), null, new Color((byte)255, (byte)255, (byte)255, (byte)MathHelper.Lerp(0, 255, Boogey.Black / Boogey.Black_Max)), 0, new Vector2(image_mirovia_bar.Width / 2, image_mirovia_bar.Height / 2), 1.0f, SpriteEffects.None, 0);
-                                spriteBatch.DrawString(Font, "HIGH SCORES ARE NOT SAVED IN TRIAL MODE", new Vector2(640, 648 - (image_mirovia_bar.Height / 2)), new Color((byte)255, (byte)255, (byte)0, (byte)MathHelper.Lerp(0, 255, Boogey.Black / Boogey.Black_Max)), 0, new Vector2(Font.MeasureString("HIGH SCORES ARE NOT SAVED IN TRIAL MODE").X / 2, Font.MeasureString("0").Y / 2), 1.0f, SpriteEffects.None, 0);
+                                spriteBatch.Draw(image_mirovia_bar, new Vector2(640, 648 - (image_mirovia_bar.Height / 2)), null, new Color(255, 255, 255, (byte)MathHelper.Lerp(0, 255, Boogey.Black / Boogey.Black_Max)), 0, new Vector2(image_mirovia_bar.Width / 2, image_mirovia_bar.Height / 2), 1.0f, SpriteEffects.None, 0);
+                                spriteBatch.DrawString(Font, "HIGH SCORES ARE NOT SAVED IN TRIAL MODE", new Vector2(640, 648 - (image_mirovia_bar.Height / 2)), new Color(255, 255, 0, (byte)MathHelper.Lerp(0, 255, Boogey.Black / Boogey.Black_Max)), 0, new Vector2(Font.MeasureString("HIGH SCORES ARE NOT SAVED IN TRIAL MODE").X / 2, Font.MeasureString("0").Y / 2), 1.0f, SpriteEffects.None, 0);
                             }
                         }
                     }
@@ -1767,27 +1767,27 @@ namespace Boogeyman
                     spriteBatch.Draw(image_head_big, new Vector2(640, Capture.Y), null, Color.White, 0, new Vector2(image_head_big.Width / 2, image_head_big.Height / 2), 1.0f, SpriteEffects.None, 0);
                     spriteBatch.Draw(image_hand_big, new Vector2(540, Capture.Y), null, Color.White, 0, new Vector2(image_hand_big.Width / 2, -50), 1.0f, SpriteEffects.None, 0);
                     spriteBatch.Draw(image_hand_big, new Vector2(740, Capture.Y), null, Color.White, 0, new Vector2(image_hand_big.Width / 2, -50), 1.0f, SpriteEffects.None, 0);
-                    spriteBatch.Draw(image_head_big, new Vector2(640, Capture.Y), null, new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Lerp(255, 0, 1.0f)), 0, new Vector2(image_head_big.Width / 2, image_head_big.Height / 2), 1.0f, SpriteEffects.None, 0);
-                    spriteBatch.Draw(image_hand_big, new Vector2(540, Capture.Y), null, new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Lerp(255, 0, 1.0f)), 0, new Vector2(image_hand_big.Width / 2, -50), 1.0f, SpriteEffects.None, 0);
-                    spriteBatch.Draw(image_hand_big, new Vector2(740, Capture.Y), null, new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Lerp(255, 0, 1.0f)), 0, new Vector2(image_hand_big.Width / 2, -50), 1.0f, SpriteEffects.None, 0);
+                    spriteBatch.Draw(image_head_big, new Vector2(640, Capture.Y), null, new Color(0, 0, 0, (byte)MathHelper.Lerp(255, 0, 1.0f)), 0, new Vector2(image_head_big.Width / 2, image_head_big.Height / 2), 1.0f, SpriteEffects.None, 0);
+                    spriteBatch.Draw(image_hand_big, new Vector2(540, Capture.Y), null, new Color(0, 0, 0, (byte)MathHelper.Lerp(255, 0, 1.0f)), 0, new Vector2(image_hand_big.Width / 2, -50), 1.0f, SpriteEffects.None, 0);
+                    spriteBatch.Draw(image_hand_big, new Vector2(740, Capture.Y), null, new Color(0, 0, 0, (byte)MathHelper.Lerp(255, 0, 1.0f)), 0, new Vector2(image_hand_big.Width / 2, -50), 1.0f, SpriteEffects.None, 0);
                 }
                 if (Capture.Stage == 1)
                 {
                     spriteBatch.Draw(image_head_big, new Vector2(640, Capture.Y), null, Color.White, 0, new Vector2(image_head_big.Width / 2, image_head_big.Height / 2), MathHelper.Lerp(1.0f, 0.75f, Capture.Counter / 5.0f), SpriteEffects.None, 0);
                     spriteBatch.Draw(image_hand_big, new Vector2(540, Capture.Y), null, Color.White, 0, new Vector2(image_hand_big.Width / 2, -50), 1.0f, SpriteEffects.None, 0);
                     spriteBatch.Draw(image_hand_big, new Vector2(740, Capture.Y), null, Color.White, 0, new Vector2(image_hand_big.Width / 2, -50), 1.0f, SpriteEffects.None, 0);
-                    spriteBatch.Draw(image_head_big, new Vector2(640, Capture.Y), null, new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Lerp(255, 0, MathHelper.Lerp(1.0f, 0.75f, Capture.Counter / 5.0f))), 0, new Vector2(image_head_big.Width / 2, image_head_big.Height / 2), MathHelper.Lerp(1.0f, 0.75f, Capture.Counter / 5.0f), SpriteEffects.None, 0);
-                    spriteBatch.Draw(image_hand_big, new Vector2(540, Capture.Y), null, new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Lerp(255, 0, 1.0f)), 0, new Vector2(image_hand_big.Width / 2, -50), 1.0f, SpriteEffects.None, 0);
-                    spriteBatch.Draw(image_hand_big, new Vector2(740, Capture.Y), null, new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Lerp(255, 0, 1.0f)), 0, new Vector2(image_hand_big.Width / 2, -50), 1.0f, SpriteEffects.None, 0);
+                    spriteBatch.Draw(image_head_big, new Vector2(640, Capture.Y), null, new Color(0, 0, 0, (byte)MathHelper.Lerp(255, 0, MathHelper.Lerp(1.0f, 0.75f, Capture.Counter / 5.0f))), 0, new Vector2(image_head_big.Width / 2, image_head_big.Height / 2), MathHelper.Lerp(1.0f, 0.75f, Capture.Counter / 5.0f), SpriteEffects.None, 0);
+                    spriteBatch.Draw(image_hand_big, new Vector2(540, Capture.Y), null, new Color(0, 0, 0, (byte)MathHelper.Lerp(255, 0, 1.0f)), 0, new Vector2(image_hand_big.Width / 2, -50), 1.0f, SpriteEffects.None, 0);
+                    spriteBatch.Draw(image_hand_big, new Vector2(740, Capture.Y), null, new Color(0, 0, 0, (byte)MathHelper.Lerp(255, 0, 1.0f)), 0, new Vector2(image_hand_big.Width / 2, -50), 1.0f, SpriteEffects.None, 0);
                 }
                 if (Capture.Stage == 2)
                 {
                     spriteBatch.Draw(image_head_big, new Vector2(640, Capture.Y), null, Color.White, 0, new Vector2(image_head_big.Width / 2, image_head_big.Height / 2), 0.75f, SpriteEffects.None, 0);
                     spriteBatch.Draw(image_hand_big, new Vector2(540, Capture.Y), null, Color.White, 0, new Vector2(image_hand_big.Width / 2, -50), 1.0f, SpriteEffects.None, 0);
                     spriteBatch.Draw(image_hand_big, new Vector2(740, Capture.Y), null, Color.White, 0, new Vector2(image_hand_big.Width / 2, -50), 1.0f, SpriteEffects.None, 0);
-                    spriteBatch.Draw(image_head_big, new Vector2(640, Capture.Y), null, new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Lerp(255, 0, 0.75f)), 0, new Vector2(image_head_big.Width / 2, image_head_big.Height / 2), 0.75f, SpriteEffects.None, 0);
-                    spriteBatch.Draw(image_hand_big, new Vector2(540, Capture.Y), null, new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Lerp(255, 0, 1.0f)), 0, new Vector2(image_hand_big.Width / 2, -50), 1.0f, SpriteEffects.None, 0);
-                    spriteBatch.Draw(image_hand_big, new Vector2(740, Capture.Y), null, new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Lerp(255, 0, 1.0f)), 0, new Vector2(image_hand_big.Width / 2, -50), 1.0f, SpriteEffects.None, 0);
+                    spriteBatch.Draw(image_head_big, new Vector2(640, Capture.Y), null, new Color(0, 0, 0, (byte)MathHelper.Lerp(255, 0, 0.75f)), 0, new Vector2(image_head_big.Width / 2, image_head_big.Height / 2), 0.75f, SpriteEffects.None, 0);
+                    spriteBatch.Draw(image_hand_big, new Vector2(540, Capture.Y), null, new Color(0, 0, 0, (byte)MathHelper.Lerp(255, 0, 1.0f)), 0, new Vector2(image_hand_big.Width / 2, -50), 1.0f, SpriteEffects.None, 0);
+                    spriteBatch.Draw(image_hand_big, new Vector2(740, Capture.Y), null, new Color(0, 0, 0, (byte)MathHelper.Lerp(255, 0, 1.0f)), 0, new Vector2(image_hand_big.Width / 2, -50), 1.0f, SpriteEffects.None, 0);
                 }
                 if (Capture.Stage == 3)
                 {
@@ -1796,45 +1796,45 @@ namespace Boogeyman
                     spriteBatch.Draw(image_head_big, new Vector2(640, Capture.Y), null, Color.White, 0, new Vector2(image_head_big.Width / 2, image_head_big.Height / 2), MathHelper.Lerp(0.75f, 0.5f, Capture.Counter / 5.0f), SpriteEffects.None, 0);
                     spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 540, MathHelper.Lerp(1.0f, 0.75f, Capture.Counter / 5.0f)), Capture.Y) + Left, null, Color.White, 0, new Vector2(image_hand_big.Width / 2, -50), MathHelper.Lerp(1.0f, 0.75f, Capture.Counter / 5.0f), SpriteEffects.None, 0);
                     spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 740, MathHelper.Lerp(1.0f, 0.75f, Capture.Counter / 5.0f)), Capture.Y) + Right, null, Color.White, 0, new Vector2(image_hand_big.Width / 2, -50), MathHelper.Lerp(1.0f, 0.75f, Capture.Counter / 5.0f), SpriteEffects.None, 0);
-                    spriteBatch.Draw(image_head_big, new Vector2(640, Capture.Y), null, new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Lerp(255, 0, MathHelper.Lerp(0.75f, 0.5f, Capture.Counter / 5.0f))), 0, new Vector2(image_head_big.Width / 2, image_head_big.Height / 2), MathHelper.Lerp(0.75f, 0.5f, Capture.Counter / 5.0f), SpriteEffects.None, 0);
-                    spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 540, MathHelper.Lerp(1.0f, 0.75f, Capture.Counter / 5.0f)), Capture.Y) + Left, null, new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Lerp(255, 0, MathHelper.Lerp(1.0f, 0.75f, Capture.Counter / 5.0f))), 0, new Vector2(image_hand_big.Width / 2, -50), MathHelper.Lerp(1.0f, 0.75f, Capture.Counter / 5.0f), SpriteEffects.None, 0);
-                    spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 740, MathHelper.Lerp(1.0f, 0.75f, Capture.Counter / 5.0f)), Capture.Y) + Right, null, new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Lerp(255, 0, MathHelper.Lerp(1.0f, 0.75f, Capture.Counter / 5.0f))), 0, new Vector2(image_hand_big.Width / 2, -50), MathHelper.Lerp(1.0f, 0.75f, Capture.Counter / 5.0f), SpriteEffects.None, 0);
+                    spriteBatch.Draw(image_head_big, new Vector2(640, Capture.Y), null, new Color(0, 0, 0, (byte)MathHelper.Lerp(255, 0, MathHelper.Lerp(0.75f, 0.5f, Capture.Counter / 5.0f))), 0, new Vector2(image_head_big.Width / 2, image_head_big.Height / 2), MathHelper.Lerp(0.75f, 0.5f, Capture.Counter / 5.0f), SpriteEffects.None, 0);
+                    spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 540, MathHelper.Lerp(1.0f, 0.75f, Capture.Counter / 5.0f)), Capture.Y) + Left, null, new Color(0, 0, 0, (byte)MathHelper.Lerp(255, 0, MathHelper.Lerp(1.0f, 0.75f, Capture.Counter / 5.0f))), 0, new Vector2(image_hand_big.Width / 2, -50), MathHelper.Lerp(1.0f, 0.75f, Capture.Counter / 5.0f), SpriteEffects.None, 0);
+                    spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 740, MathHelper.Lerp(1.0f, 0.75f, Capture.Counter / 5.0f)), Capture.Y) + Right, null, new Color(0, 0, 0, (byte)MathHelper.Lerp(255, 0, MathHelper.Lerp(1.0f, 0.75f, Capture.Counter / 5.0f))), 0, new Vector2(image_hand_big.Width / 2, -50), MathHelper.Lerp(1.0f, 0.75f, Capture.Counter / 5.0f), SpriteEffects.None, 0);
                 }
                 if (Capture.Stage == 4)
                 {
                     spriteBatch.Draw(image_head_big, new Vector2(640, Capture.Y), null, Color.White, 0, new Vector2(image_head_big.Width / 2, image_head_big.Height / 2), 0.5f, SpriteEffects.None, 0);
                     spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 540, 0.75f), Capture.Y), null, Color.White, 0, new Vector2(image_hand_big.Width / 2, -50), 0.75f, SpriteEffects.None, 0);
                     spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 740, 0.75f), Capture.Y), null, Color.White, 0, new Vector2(image_hand_big.Width / 2, -50), 0.75f, SpriteEffects.None, 0);
-                    spriteBatch.Draw(image_head_big, new Vector2(640, Capture.Y), null, new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Lerp(255, 0, 0.5f)), 0, new Vector2(image_head_big.Width / 2, image_head_big.Height / 2), 0.5f, SpriteEffects.None, 0);
-                    spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 540, 0.75f), Capture.Y), null, new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Lerp(255, 0, 0.75f)), 0, new Vector2(image_hand_big.Width / 2, -50), 0.75f, SpriteEffects.None, 0);
-                    spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 740, 0.75f), Capture.Y), null, new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Lerp(255, 0, 0.75f)), 0, new Vector2(image_hand_big.Width / 2, -50), 0.75f, SpriteEffects.None, 0);
+                    spriteBatch.Draw(image_head_big, new Vector2(640, Capture.Y), null, new Color(0, 0, 0, (byte)MathHelper.Lerp(255, 0, 0.5f)), 0, new Vector2(image_head_big.Width / 2, image_head_big.Height / 2), 0.5f, SpriteEffects.None, 0);
+                    spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 540, 0.75f), Capture.Y), null, new Color(0, 0, 0, (byte)MathHelper.Lerp(255, 0, 0.75f)), 0, new Vector2(image_hand_big.Width / 2, -50), 0.75f, SpriteEffects.None, 0);
+                    spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 740, 0.75f), Capture.Y), null, new Color(0, 0, 0, (byte)MathHelper.Lerp(255, 0, 0.75f)), 0, new Vector2(image_hand_big.Width / 2, -50), 0.75f, SpriteEffects.None, 0);
                 }
                 if (Capture.Stage == 5)
                 {
                     spriteBatch.Draw(image_head_big, new Vector2(640, Capture.Y), null, Color.White, 0, new Vector2(image_head_big.Width / 2, image_head_big.Height / 2), MathHelper.Lerp(0.5f, 0.6f, Capture.Counter / 5.0f), SpriteEffects.None, 0);
                     spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 540, 0.75f), Capture.Y), null, Color.White, 0, new Vector2(image_hand_big.Width / 2, -50), 0.75f, SpriteEffects.None, 0);
                     spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 740, 0.75f), Capture.Y), null, Color.White, 0, new Vector2(image_hand_big.Width / 2, -50), 0.75f, SpriteEffects.None, 0);
-                    spriteBatch.Draw(image_head_big, new Vector2(640, Capture.Y), null, new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Lerp(255, 0, MathHelper.Lerp(0.5f, 0.6f, Capture.Counter / 5.0f))), 0, new Vector2(image_head_big.Width / 2, image_head_big.Height / 2), MathHelper.Lerp(0.5f, 0.6f, Capture.Counter / 5.0f), SpriteEffects.None, 0);
-                    spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 540, 0.75f), Capture.Y), null, new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Lerp(255, 0, 0.75f)), 0, new Vector2(image_hand_big.Width / 2, -50), 0.75f, SpriteEffects.None, 0);
-                    spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 740, 0.75f), Capture.Y), null, new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Lerp(255, 0, 0.75f)), 0, new Vector2(image_hand_big.Width / 2, -50), 0.75f, SpriteEffects.None, 0);
+                    spriteBatch.Draw(image_head_big, new Vector2(640, Capture.Y), null, new Color(0, 0, 0, (byte)MathHelper.Lerp(255, 0, MathHelper.Lerp(0.5f, 0.6f, Capture.Counter / 5.0f))), 0, new Vector2(image_head_big.Width / 2, image_head_big.Height / 2), MathHelper.Lerp(0.5f, 0.6f, Capture.Counter / 5.0f), SpriteEffects.None, 0);
+                    spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 540, 0.75f), Capture.Y), null, new Color(0, 0, 0, (byte)MathHelper.Lerp(255, 0, 0.75f)), 0, new Vector2(image_hand_big.Width / 2, -50), 0.75f, SpriteEffects.None, 0);
+                    spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 740, 0.75f), Capture.Y), null, new Color(0, 0, 0, (byte)MathHelper.Lerp(255, 0, 0.75f)), 0, new Vector2(image_hand_big.Width / 2, -50), 0.75f, SpriteEffects.None, 0);
                 }
                 if (Capture.Stage == 6)
                 {
                     spriteBatch.Draw(image_head_big, new Vector2(640, Capture.Y), null, Color.White, 0, new Vector2(image_head_big.Width / 2, image_head_big.Height / 2), 0.6f, SpriteEffects.None, 0);
                     spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 540, 0.75f), Capture.Y), null, Color.White, 0, new Vector2(image_hand_big.Width / 2, -50), 0.75f, SpriteEffects.None, 0);
                     spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 740, MathHelper.Lerp(0.75f, 1.0f, Capture.Counter / 5.0f)), Capture.Y), null, Color.White, 0, new Vector2(image_hand_big.Width / 2, -50), MathHelper.Lerp(0.75f, 1.0f, Capture.Counter / 5.0f), SpriteEffects.None, 0);
-                    spriteBatch.Draw(image_head_big, new Vector2(640, Capture.Y), null, new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Lerp(255, 0, 0.6f)), 0, new Vector2(image_head_big.Width / 2, image_head_big.Height / 2), 0.6f, SpriteEffects.None, 0);
-                    spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 540, 0.75f), Capture.Y), null, new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Lerp(255, 0, 0.75f)), 0, new Vector2(image_hand_big.Width / 2, -50), 0.75f, SpriteEffects.None, 0);
-                    spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 740, MathHelper.Lerp(0.75f, 1.0f, Capture.Counter / 5.0f)), Capture.Y), null, new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Lerp(255, 0, MathHelper.Lerp(0.75f, 1.0f, Capture.Counter / 5.0f))), 0, new Vector2(image_hand_big.Width / 2, -50), MathHelper.Lerp(0.75f, 1.0f, Capture.Counter / 5.0f), SpriteEffects.None, 0);
+                    spriteBatch.Draw(image_head_big, new Vector2(640, Capture.Y), null, new Color(0, 0, 0, (byte)MathHelper.Lerp(255, 0, 0.6f)), 0, new Vector2(image_head_big.Width / 2, image_head_big.Height / 2), 0.6f, SpriteEffects.None, 0);
+                    spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 540, 0.75f), Capture.Y), null, new Color(0, 0, 0, (byte)MathHelper.Lerp(255, 0, 0.75f)), 0, new Vector2(image_hand_big.Width / 2, -50), 0.75f, SpriteEffects.None, 0);
+                    spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 740, MathHelper.Lerp(0.75f, 1.0f, Capture.Counter / 5.0f)), Capture.Y), null, new Color(0, 0, 0, (byte)MathHelper.Lerp(255, 0, MathHelper.Lerp(0.75f, 1.0f, Capture.Counter / 5.0f))), 0, new Vector2(image_hand_big.Width / 2, -50), MathHelper.Lerp(0.75f, 1.0f, Capture.Counter / 5.0f), SpriteEffects.None, 0);
                 }
                 if (Capture.Stage == 7)
                 {
                     spriteBatch.Draw(image_head_big, new Vector2(640, Capture.Y), null, Color.White, 0, new Vector2(image_head_big.Width / 2, image_head_big.Height / 2), 0.6f, SpriteEffects.None, 0);
                     spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 540, 0.75f), Capture.Y), null, Color.White, 0, new Vector2(image_hand_big.Width / 2, -50), 0.75f, SpriteEffects.None, 0);
                     spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 740, 1.0f), Capture.Y), null, Color.White, 0, new Vector2(image_hand_big.Width / 2, -50), 1.0f, SpriteEffects.None, 0);
-                    spriteBatch.Draw(image_head_big, new Vector2(640, Capture.Y), null, new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Lerp(255, 0, 0.6f)), 0, new Vector2(image_head_big.Width / 2, image_head_big.Height / 2), 0.6f, SpriteEffects.None, 0);
-                    spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 540, 0.75f), Capture.Y), null, new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Lerp(255, 0, 0.75f)), 0, new Vector2(image_hand_big.Width / 2, -50), 0.75f, SpriteEffects.None, 0);
-                    spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 740, 1.0f), Capture.Y), null, new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Lerp(255, 0, 1.0f)), 0, new Vector2(image_hand_big.Width / 2, -50), 1.0f, SpriteEffects.None, 0);
+                    spriteBatch.Draw(image_head_big, new Vector2(640, Capture.Y), null, new Color(0, 0, 0, (byte)MathHelper.Lerp(255, 0, 0.6f)), 0, new Vector2(image_head_big.Width / 2, image_head_big.Height / 2), 0.6f, SpriteEffects.None, 0);
+                    spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 540, 0.75f), Capture.Y), null, new Color(0, 0, 0, (byte)MathHelper.Lerp(255, 0, 0.75f)), 0, new Vector2(image_hand_big.Width / 2, -50), 0.75f, SpriteEffects.None, 0);
+                    spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 740, 1.0f), Capture.Y), null, new Color(0, 0, 0, (byte)MathHelper.Lerp(255, 0, 1.0f)), 0, new Vector2(image_hand_big.Width / 2, -50), 1.0f, SpriteEffects.None, 0);
                 }
                 if (Capture.Stage == 8)
                 {
@@ -1843,9 +1843,9 @@ namespace Boogeyman
                     spriteBatch.Draw(image_head_big, new Vector2(640, Capture.Y), null, Color.White, 0, new Vector2(image_head_big.Width / 2, image_head_big.Height / 2), MathHelper.Lerp(0.6f, 0f, Capture.Counter / 60.0f), SpriteEffects.None, 0);
                     spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 540, MathHelper.Lerp(0.75f, 0, Capture.Counter / 60.0f)), Capture.Y) + Left, null, Color.White, 0, new Vector2(image_hand_big.Width / 2, -50), MathHelper.Lerp(0.75f, 0, Capture.Counter / 60.0f), SpriteEffects.None, 0);
                     spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 740, MathHelper.Lerp(1.0f, 0, Capture.Counter / 60.0f)), Capture.Y) + Right, null, Color.White, 0, new Vector2(image_hand_big.Width / 2, -50), MathHelper.Lerp(1.0f, 0, Capture.Counter / 60.0f), SpriteEffects.None, 0);
-                    spriteBatch.Draw(image_head_big, new Vector2(640, Capture.Y), null, new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Lerp(255, 0, MathHelper.Lerp(0.6f, 0, Capture.Counter / 60.0f))), 0, new Vector2(image_head_big.Width / 2, image_head_big.Height / 2), MathHelper.Lerp(0.6f, 0, Capture.Counter / 60.0f), SpriteEffects.None, 0);
-                    spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 540, MathHelper.Lerp(0.75f, 0, Capture.Counter / 60.0f)), Capture.Y) + Left, null, new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Lerp(255, 0, MathHelper.Lerp(0.75f, 0, Capture.Counter / 60.0f))), 0, new Vector2(image_hand_big.Width / 2, -50), MathHelper.Lerp(0.75f, 0, Capture.Counter / 60.0f), SpriteEffects.None, 0);
-                    spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 740, MathHelper.Lerp(1.0f, 0, Capture.Counter / 60.0f)), Capture.Y) + Right, null, new Color((byte)0, (byte)0, (byte)0, (byte)MathHelper.Lerp(255, 0, MathHelper.Lerp(1.0f, 0, Capture.Counter / 60.0f))), 0, new Vector2(image_hand_big.Width / 2, -50), MathHelper.Lerp(1.0f, 0, Capture.Counter / 60.0f), SpriteEffects.None, 0);
+                    spriteBatch.Draw(image_head_big, new Vector2(640, Capture.Y), null, new Color(0, 0, 0, (byte)MathHelper.Lerp(255, 0, MathHelper.Lerp(0.6f, 0, Capture.Counter / 60.0f))), 0, new Vector2(image_head_big.Width / 2, image_head_big.Height / 2), MathHelper.Lerp(0.6f, 0, Capture.Counter / 60.0f), SpriteEffects.None, 0);
+                    spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 540, MathHelper.Lerp(0.75f, 0, Capture.Counter / 60.0f)), Capture.Y) + Left, null, new Color(0, 0, 0, (byte)MathHelper.Lerp(255, 0, MathHelper.Lerp(0.75f, 0, Capture.Counter / 60.0f))), 0, new Vector2(image_hand_big.Width / 2, -50), MathHelper.Lerp(0.75f, 0, Capture.Counter / 60.0f), SpriteEffects.None, 0);
+                    spriteBatch.Draw(image_hand_big, new Vector2(MathHelper.Lerp(640, 740, MathHelper.Lerp(1.0f, 0, Capture.Counter / 60.0f)), Capture.Y) + Right, null, new Color(0, 0, 0, (byte)MathHelper.Lerp(255, 0, MathHelper.Lerp(1.0f, 0, Capture.Counter / 60.0f))), 0, new Vector2(image_hand_big.Width / 2, -50), MathHelper.Lerp(1.0f, 0, Capture.Counter / 60.0f), SpriteEffects.None, 0);
                 }
             }
         }
@@ -1874,7 +1874,7 @@ namespace Boogeyman
         {
             for (int a = 0; a < Star.Count; a++)
             {
-                spriteBatch.Draw(image_glow, Star[a].Position, null, new Color((byte)255, (byte)255, (byte)255, (byte)MathHelper.Lerp(255, 0, Star[a].Life / Star[a].Life_Max)), Star[a].Rotation, new Vector2(image_glow.Width / 2, image_glow.Height / 2), 1.0f, SpriteEffects.None, 0);
+                spriteBatch.Draw(image_glow, Star[a].Position, null, new Color(255, 255, 255, (byte)MathHelper.Lerp(255, 0, Star[a].Life / Star[a].Life_Max)), Star[a].Rotation, new Vector2(image_glow.Width / 2, image_glow.Height / 2), 1.0f, SpriteEffects.None, 0);
             }
         }
         void Popup_Move()

@@ -694,7 +694,7 @@ namespace Boogeyman
                     if (Peek_Delay >= 120)
                     {
                         Peek_Delay = 0;
-                        Title_Target = new Vector2(640, 360) + MyMath.GetVector(MathHelper.ToRadians(MyMath.GetRandomInteger(0, 359))) * MyMath.Lerp(0, 50);
+                        Title_Target = new Vector2(640, 360) + MyMath.GetVector(MathHelper.ToRadians(MyMath.GetRandomInteger(0, 359))) * MyMath.GetRandomFloat(0, 50);
                     }
                 }
             }
@@ -1123,7 +1123,7 @@ namespace Boogeyman
                                 {
                                     // 500 sparkles are spawned at random angles within the
                                     // monster's radius at the moment it is fully white.
-                                    for (int a = 0; a < 500; a++) Star.Add(new Sparkle(Boogey.Position + (MyMath.GetVector(MathHelper.ToRadians(MyMath.GetRandomInteger(0, 359))) * MyMath.Lerp(0, image_boogyman.Width / 2))));
+                                    for (int a = 0; a < 500; a++) Star.Add(new Sparkle(Boogey.Position + (MyMath.GetVector(MathHelper.ToRadians(MyMath.GetRandomInteger(0, 359))) * MyMath.GetRandomFloat(0, image_boogyman.Width / 2))));
                                     MySoundBank.PlayCue("boom");
                                 }
                             }

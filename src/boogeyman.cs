@@ -221,7 +221,7 @@ namespace Boogeyman
             Position = position;
             // The angle runs from 0 to 365 degrees, so a few angles overlap the start of the
             // circle. The speed is any float from 0 to 10, so a star may hardly move.
-            Direction = MyMath.GetVector(MathHelper.ToRadians(MyMath.GetRandomInteger(0, 365))) * MyMath.Lerp(0, 10);
+            Direction = MyMath.GetVector(MathHelper.ToRadians(MyMath.GetRandomInteger(0, 365))) * MyMath.GetRandomFloat(0, 10);
             Rotation = MathHelper.ToRadians(MyMath.GetRandomInteger(0, 359));
         }
     }
@@ -286,9 +286,9 @@ namespace Boogeyman
         /// <summary>
         /// random float between a and b
         /// </summary>
-        public static float Lerp(float a, float b)
+        public static float GetRandomFloat(float a, float b)
         {
-            // Gives a uniform value in [a, b). It does not blend between two fixed values.
+            // Gives a uniform value in [a, b).
             return MathHelper.Lerp(a, b, (float)randomize.NextDouble());
         }
 
